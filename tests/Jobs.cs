@@ -6,9 +6,17 @@ using System.Linq;
 using Xunit;
 
 /// <summary>Each job as a player runs it: the built host with typed commands, in a fresh working directory.</summary>
-public class Jobs
+public class Jobs : IDisposable
 {
-    static string NewDevice() => Directory.CreateTempSubdirectory().FullName;
+    readonly List<string> devices = new List<string>();
+
+    string NewDevice()
+    {
+        devices.Add(Directory.CreateTempSubdirectory().FullName);
+        return devices[^1];
+    }
+
+    public void Dispose() => devices.ForEach(d => Directory.Delete(d, true));
 
     static string Run(string device, string commands, string board = null)
     {
@@ -27,7 +35,7 @@ public class Jobs
         return output;
     }
 
-    /// <summary>What each command printed, ending with the screen; the first is the start's.</summary>
+    /// <summary>Each screen printed, with what printed before it: one a command, or one a second of a wait.</summary>
     static List<string> Screens(string output)
     {
         var screens = new List<string> { "" };
@@ -117,7 +125,7 @@ public class Jobs
         Assert.Equal("ok", Label(shop, "lbRocket1"));
     }
 
-    static string Board(params string[] scores)
+    string Board(params string[] scores)
     {
         var board = Path.Combine(NewDevice(), "board.txt");
         File.WriteAllLines(board, scores.Select(s => "SuperHeroesJump\t" + s.Replace(' ', '\t')));
