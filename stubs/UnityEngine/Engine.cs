@@ -35,7 +35,7 @@ namespace UnityEngine
                 if (!Root(g).kept) Kill(g);
             Application.loadedLevelName = level;
             scenes[level]();
-            Wake(null);
+            Wake();
             StartAll();
         }
 
@@ -44,14 +44,13 @@ namespace UnityEngine
         static GameObject Root(GameObject g) => g.transform.parent is null ? g : Root(g.transform.parent.gameObject);
 
         /// <summary>Makes the objects made since the last call live, but for prefabs, and sends them Awake.</summary>
-        internal static GameObject Wake(GameObject result)
+        internal static void Wake()
         {
             var list = born.Where(g => !Root(g).isPrefab).ToList();
             born.Clear();
             objects.AddRange(list);
             foreach (var c in list.SelectMany(g => g.comps).OfType<MonoBehaviour>().ToList())
                 if (!c.destroyed) Send(c, "Awake");
-            return result;
         }
 
         internal static IEnumerable<GameObject> Active() => objects.Where(g => !g.destroyed && g.activeInHierarchy);

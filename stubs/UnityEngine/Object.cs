@@ -21,13 +21,15 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
 
         /// <summary>Copies the prefab's whole hierarchy; references inside it point at the copy's own parts.</summary>
-        public static Object Instantiate(Object original) => Engine.Wake(Copy(original));
+        public static Object Instantiate(Object original) =>
+            Instantiate(original, ((GameObject)original).transform.position, Quaternion.identity);
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             var g = Copy(original);
             g.transform.position = position;
-            return Engine.Wake(g);
+            Engine.Wake();
+            return g;
         }
 
         static GameObject Copy(Object original)
