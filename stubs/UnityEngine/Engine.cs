@@ -67,7 +67,7 @@ namespace UnityEngine
                 }
         }
 
-        /// <summary>One frame: physics, Update, coroutines, delayed destroys, then a pending scene load.</summary>
+        /// <summary>One frame: Start for new scripts, physics, Update, coroutines, delayed destroys, then a pending scene load.</summary>
         public static void Step()
         {
             frame++;
