@@ -17,7 +17,7 @@ public class MyRankResponse : App42CallBack
 		{
 			com.shephertz.app42.paas.sdk.csharp.game.Game game = (com.shephertz.app42.paas.sdk.csharp.game.Game)obj;	
 			result = "ok";
-			if(game.GetScoreList() != null){
+			if(game.GetScoreList() != null && game.GetScoreList().Count > 0){
 				// Only the first score's rank is read.
 				rank = game.GetScoreList()[0].GetRank();
 			}

@@ -209,6 +209,13 @@ public class PlayManager : MonoBehaviour {
 		interstitial.Destroy();
 	}
 	
+	// An interstitial that was never shown is released with the round.
+	void OnDestroy(){
+		if(interstitial != null){
+			interstitial.Destroy();
+		}
+	}
+	
 	private GoogleMobileAds.Api.AdRequest createAdRequest()
 	{
 		return new GoogleMobileAds.Api.AdRequest.Builder().Build();

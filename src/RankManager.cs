@@ -131,9 +131,6 @@ public class RankManager : MonoBehaviour {
 		callBack.resetResult();
 		scoreBoardService = App42API.BuildScoreBoardService();
 		scoreBoardService.SaveUserScore(gameName,username,DontDestroy.intNowScore,callBack);
-		// The pending score is cleared right after sending, so a scene reload does not upload it
-		// again.
-		DontDestroy.intNowScore = 0;
 		StartCoroutine("poolPutScore");
 	}
 	
@@ -154,6 +151,7 @@ public class RankManager : MonoBehaviour {
 	
 	IEnumerator poolGetUserRank(){
 		scoreBoardService = App42API.BuildScoreBoardService();
+		callBackMyRank.resetResult();
 		scoreBoardService.GetUserRanking(gameName,username,callBackMyRank);
 		// Polls every half second until the callback sets a result; a request that never answers
 		// keeps it waiting.
@@ -187,7 +185,12 @@ public class RankManager : MonoBehaviour {
 		while(callBack.getResult().Equals(string.Empty)){
 			yield return new WaitForSeconds(0.5f);
 		}
-		DontDestroy.namePlayer = username;
+		// Only a stored score clears the pending one and keeps the name; after an error both wait
+		// for the next visit.
+		if(callBack.getResult().Equals("ok")){
+			DontDestroy.intNowScore = 0;
+			DontDestroy.namePlayer = username;
+		}
 		getListRank();
 	}
 	

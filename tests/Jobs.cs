@@ -148,6 +148,12 @@ public class Jobs : IDisposable
         Assert.Equal("your rank is 3st in the world", Label(list, "lbRank"));
         Assert.DoesNotContain("btnViewRank", Run(device, "click btnRank\n", board));
         Assert.Contains("namePlayer=alice", Saved(device));
+
+        device = NewDevice();
+        var unwritable = NewDevice();
+        screens = Screens(Run(device, "click btnRank\ntype namePlayer Alice\nclick btnViewRank\nclick btnMenu\nclick btnRank\n", unwritable));
+        Assert.Contains("btnViewRank", screens[5]);
+        Assert.Contains("namePlayer=\n", Saved(device));
     }
 
     static string Days(int ago) => DateTime.Now.AddDays(-ago).ToString("yyyy-MM-ddTHH:mm:ss");

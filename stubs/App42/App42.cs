@@ -1,6 +1,7 @@
 // Replacement for the App42 cloud SDK's leaderboard, whose server can't be had here. It does the board's real work
 // on one file that every device shares: $APP42_BOARD, else scoreboard.txt in the working directory, a line a score:
-// game, user, score and time (yyyy-MM-ddTHH:mm:ss), separated by tabs. Answers come through the callback at once.
+// game, user, score and time (yyyy-MM-ddTHH:mm:ss), separated by tabs. Answers come through the callback at once;
+// a score that can't be written answers an exception, as a failed request does.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -49,7 +50,8 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
         public void SaveUserScore(string gameName, string userName, double gameScore, App42CallBack callBack)
         {
             var score = new Game.Score { user = userName, value = gameScore, time = DateTime.Now };
-            Board.Add(gameName, score);
+            try { Board.Add(gameName, score); }
+            catch (Exception e) { callBack.OnException(e); return; }
             callBack.OnSuccess(new Game(new[] { score }));
         }
 
