@@ -162,7 +162,7 @@ public class PlayManager : MonoBehaviour {
 		lbKQ.text = lbDistan.text;
 		// Both values are truncated to whole numbers, so an equal integer score is not reported as
 		// a new best.
-		if((int)(float)distan >(int)(float)DontDestroy.intBest){
+		if((int)distan >(int)DontDestroy.intBest){
 			lbBest.text = "new best";	
 			DontDestroy.intBest = distan;
 		}else{
@@ -186,7 +186,7 @@ public class PlayManager : MonoBehaviour {
 			break;
 		case "btnRank":
 			// Sends the truncated distance to the Rank scene, which uploads it when it is nonzero.
-			DontDestroy.intNowScore = (float)((int)(float)distan);
+			DontDestroy.intNowScore = (int)distan;
 			Application.LoadLevel("Rank");
 			break;
 		}
