@@ -168,8 +168,7 @@ public class PlayManager : MonoBehaviour {
 		}else{
 			lbBest.text = DontDestroy.intBest.ToString("N0");
 		}
-		ObscuredInt coin = bongMove.GetComponent<BongMove>().numberCoin;
-		DontDestroy.intCoin +=coin ;
+		DontDestroy.intCoin +=bongMove.GetComponent<BongMove>().numberCoin;
 		
 		Debug.Log(distan);
 		Debug.Log(DontDestroy.intBest);
